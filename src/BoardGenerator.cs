@@ -91,10 +91,7 @@ public class BoardGenerator : MonoBehaviour {
         do {
             for (int y = 0; y < boardHeight; y++) {
                 for (int x = 0; x < boardWidth; x++) {
-                    // Zero doubles as "no constraint", so type 0 is also banned whenever a pair is
-                    // absent; type 0 can only appear next to an equal pair of zeros' ban... it is
-                    // excluded from every cell regardless.
-                    int[] contray = new[] { 0, 0 };
+                    int[] contray = new[] { -1, -1 };
                     // Banning the type of two equal tiles below or to the left keeps the fresh
                     // board free of ready-made lines of three.
                     if (y > 1 && GetTileType(x, y - 1) == GetTileType(x, y - 2))
@@ -166,7 +163,7 @@ public class BoardGenerator : MonoBehaviour {
 
         int newType;
         for (int x = 0; x < boardWidth - 1; x++) {
-            int[] contray = new[] { 0, 0 };
+            int[] contray = new[] { -1, -1 };
             int y = boardHeight - 1;
             // No bounds check on y - 2, so this needs boardHeight of at least 3 after growth.
             if (GetTileType(x, y - 1) == GetTileType(x, y - 2))
@@ -180,7 +177,7 @@ public class BoardGenerator : MonoBehaviour {
             boardActual[x, boardHeight - 1].GetComponent<Tile>().type = newType; // Get the tile and set type
         }
         for (int y = 0; y < boardHeight; y++) {
-            int[] contray = new[] { 0, 0 };
+            int[] contray = new[] { -1, -1 };
             int x = boardWidth - 1;
             if (y > 1 && GetTileType(x, y - 1) == GetTileType(x, y - 2))
                 contray[0] = (GetTileType(x, y - 1));

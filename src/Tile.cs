@@ -290,6 +290,7 @@ public class Tile : MonoBehaviour
     IEnumerator RepAnim(Tile t, Sprite newSpr, string oldSpr, bool fast = false)
     {
         bool black = false;
+        int type = t.type;
         // Waits until everything is modifided and displayed before starting the anim
         
         if (newSpr == BG.blackm)
@@ -339,7 +340,10 @@ public class Tile : MonoBehaviour
             // We want to change the sprite half-way (when its not noticable)
             if (yAxis > 135 && !changed && !black)
             {
-                t.GetComponent<SpriteRenderer>().sprite = newSpr;
+                // A tile whose type changed meanwhile (the board refilled or grown, a re-roll)
+                // already shows its new sprite.
+                if (t.type == type)
+                    t.GetComponent<SpriteRenderer>().sprite = newSpr;
                 t.GetComponent<SpriteRenderer>().color = Color.white;
                 changed = true;
             }
@@ -442,16 +446,16 @@ public class Tile : MonoBehaviour
         }
 
 
-        // End scenario
-        if (Data.level == 1 && indices[5] > 1 || MovesLeft <= 0 || (Data.level == 2 && (PB.angle > 45 || PB.angle < -45))) {
-            MenuController.End();
-        }
-
         // Update progress bar
         if (MovesLeft > 0) {
             MovesLeft -= 1;
             PB.UpdateMoves();
             PB.UpdateDM();
+        }
+
+        // End scenario
+        if (Data.level == 1 && indices[5] > 1 || MovesLeft <= 0 || (Data.level == 2 && (PB.angle > 45 || PB.angle < -45))) {
+            MenuController.End();
         }
     }
     /*
