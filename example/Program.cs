@@ -146,6 +146,7 @@ public static class Host
                 s.AppendLine();
             }
             s.AppendLine("  01234567890123\ngrey: " + string.Join(" ", grey));
+            s.AppendLine("bill, scrolled to " + GameObject.Find("Scroll View").GetComponent<ScrollRect>().verticalNormalizedPosition.ToString("0.00") + ":");
             var bill = GameObject.Find("BillText").GetComponent<TextMeshProUGUI>().text.Split('\n');
             for (int i = 0; i < bill.Length; i++)
                 s.AppendLine(i + (bill[i].Contains("<mark") ? " * " : "   ") + Plain(bill[i]));
