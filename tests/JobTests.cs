@@ -33,6 +33,8 @@ public class JobTests
 
     [Fact]
     public void ANewBoardHasNoLineButAMoveAndTheBarIsReset() {
+        Data.level = 0;
+        UnityEngine.Random.InitState(1);
         Host.Begin();
         Host.Do("press Play");
         var board = GameObject.Find("Board").GetComponent<BoardGenerator>();

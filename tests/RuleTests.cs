@@ -74,6 +74,20 @@ public class RuleTests
         Assert.Equal(matched ? 0 : -1, Tile.indices[4]);
     }
 
+    [Theory]
+    // Level 1 allows two Oil matches; level 2 a bar within 45 degrees.
+    [InlineData(true, 1, 1, 0f)]
+    [InlineData(false, 1, 0, 0f)]
+    [InlineData(true, 2, -1, 50f)]
+    [InlineData(false, 2, -1, 40f)]
+    public void AThirdOilMatchOrATiltedBarLosesTheTerm(bool lost, int level, int oil, float angle) {
+        Play(level);
+        Tile.indices[5] = oil;
+        GameObject.Find("ProgressBar").GetComponent<ProgressBar>().angle = angle;
+        Assert.StartsWith(lost ? "== End" : "== Play", Match(5));
+        Assert.Equal(-1, Data.win);
+    }
+
     [Fact]
     public void AMatchOfFiveMakesASpecialThreeToken() {
         Play();
