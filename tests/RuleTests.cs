@@ -52,7 +52,8 @@ public class RuleTests
     }
 
     [Theory]
-    // The tile slides into 3,3 from dx,dy; the two tiles it lines up with stand at p and q.
+    // The tile slides into 3,3 from dx,dy; the two tiles it lines up with stand at p and q. The
+    // slide from above next to two on the left is the jobs' own case.
     [InlineData(true, 1, 0, -1, 0, -2, 0)]
     [InlineData(true, -1, 0, 1, 0, 2, 0)]
     [InlineData(true, 0, 1, 0, -1, 0, -2)]
@@ -61,7 +62,6 @@ public class RuleTests
     [InlineData(true, 1, 0, 0, -1, 0, -2)]
     [InlineData(true, 1, 0, 0, 1, 0, -1)]
     [InlineData(true, 0, 1, 1, 0, 2, 0)]
-    [InlineData(true, 0, 1, -1, 0, -2, 0)]
     [InlineData(true, 0, 1, 1, 0, -1, 0)]
     // Behind the sliding tile its own cell does not count.
     [InlineData(false, 1, 0, 2, 0, 2, 0)]
