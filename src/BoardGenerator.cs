@@ -149,6 +149,7 @@ public class BoardGenerator : MonoBehaviour {
     public void ExpandBoard() {
         Debug.Log("ExpandBoard");
         bool valid = false;
+        bool taller = boardHeight < boardActual.GetLength(1);
         if (boardHeight < boardActual.GetLength(1)) {
             boardHeight++;
             valid = true;
@@ -162,7 +163,7 @@ public class BoardGenerator : MonoBehaviour {
             return;
 
         int newType;
-        for (int x = 0; x < boardWidth - 1; x++) {
+        for (int x = 0; taller && x < boardWidth - 1; x++) {
             int[] contray = new[] { -1, -1 };
             int y = boardHeight - 1;
             // No bounds check on y - 2, so this needs boardHeight of at least 3 after growth.
@@ -192,7 +193,7 @@ public class BoardGenerator : MonoBehaviour {
         }
 
         // The new row and column get sprites only after all their types are chosen.
-        for (int x = 0; x < boardWidth - 1; x++) {
+        for (int x = 0; taller && x < boardWidth - 1; x++) {
             boardActual[x, boardHeight - 1].GetComponent<SpriteRenderer>().sprite = types[GetTileType(x, boardHeight - 1)];
         }
 

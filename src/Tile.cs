@@ -141,14 +141,13 @@ public class Tile : MonoBehaviour
                     if (FirstMatches.Count != 0 || SecondMatches.Count != 0) {
                         // A swap is only allowed if it results in a match 
                         Swap(PreviousSelected); 
-                        // Clearing the selection only after a valid swap means a rejected pair
-                        // stays selected once the shake has played.
                         PreviousSelected = null;
                     }
                     else 
                     {
                         // If its to incompatible tokens, play shake animation
                         StartCoroutine(Shake(PreviousSelected, this));
+                        PreviousSelected = null;
                     }
                 }
                 else 

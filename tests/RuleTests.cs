@@ -113,8 +113,11 @@ public class RuleTests
             Assert.Equal(Board.types[At(8, i).type], At(8, i).GetComponent<SpriteRenderer>().sprite);
             Assert.Equal(Board.types[At(i, 8).type], At(i, 8).GetComponent<SpriteRenderer>().sprite);
         }
+        // At its full height only a column is added, and the top row stays in play.
+        var top = Enumerable.Range(0, 9).Select(i => (At(i, 8).type, At(i, 8).GetComponent<SpriteRenderer>().sprite)).ToArray();
         Board.ExpandBoard();
         Assert.Equal(new[] { 10, 9 }, new[] { Board.boardWidth, Board.boardHeight });
+        Assert.Equal(top, Enumerable.Range(0, 9).Select(i => (At(i, 8).type, At(i, 8).GetComponent<SpriteRenderer>().sprite)));
     }
 
     [Fact]
