@@ -24,6 +24,9 @@ public class EndText : MonoBehaviour
                 GameObject.Find("RestartButton").SetActive(false);
                 message.text = "You have served well for 3 terms! " +
                 "\nYou can retire knowing you are a hero!";
+                // Play from the menu then starts a new career at the first term.
+                Data.level = 0;
+                Data.win = -1;
             }
         } else {
             message.text += "\n \n Try again next election!";

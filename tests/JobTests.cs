@@ -183,6 +183,12 @@ public class JobTests
         string end = Match(4);
         Assert.Contains("You have served well for 3 terms!", end);
         Assert.Null(GameObject.Find("RestartButton"));
+        // A new career starts from the first term, and losing it is no win.
+        Host.Do("press Menu");
+        Assert.Contains("Goal: " + Data.goals[0], Host.Do("press Play"));
+        Board = GameObject.Find("Board").GetComponent<BoardGenerator>();
+        Tile.MovesLeft = 1;
+        Assert.Contains("Try again next election!", Match(1));
     }
 
     [Fact]
