@@ -61,18 +61,18 @@ public class BoardGenerator : MonoBehaviour {
                 boardActual[x, y].AddComponent<SpriteRenderer>();
 
                 boardActual[x, y].GetComponent<Tile>().coord = new int[] { x, y };
-                var temArr = new List<int[]>();
+                var neighbors = new List<int[]>();
                 if (x > 0)
-                    temArr.Add(new[] { x - 1, y });
+                    neighbors.Add(new[] { x - 1, y });
                 if (x < boardWidth + ExtraSpace[0] - 1)
-                    temArr.Add(new[] { x + 1, y });
+                    neighbors.Add(new[] { x + 1, y });
                 if (y > 0)
-                    temArr.Add(new[] { x, y - 1 });
+                    neighbors.Add(new[] { x, y - 1 });
                 if (y < boardHeight + ExtraSpace[1] - 1)
-                    temArr.Add(new[] { x, y + 1 });
+                    neighbors.Add(new[] { x, y + 1 });
                 // Dictionary.Add throws on a duplicate key, so calling CreateBoard twice on one
                 // instance fails here.
-                neighborscoord.Add(x + "," + y, temArr.ToArray());
+                neighborscoord.Add(x + "," + y, neighbors.ToArray());
 
                 boardActual[x, y].name = "(" + x + "," + y + ")"; // Set the local name of the block
             }
@@ -91,17 +91,17 @@ public class BoardGenerator : MonoBehaviour {
         do {
             for (int y = 0; y < boardHeight; y++) {
                 for (int x = 0; x < boardWidth; x++) {
-                    int[] contray = new[] { -1, -1 };
+                    int[] banned = new[] { -1, -1 };
                     // Banning the type of two equal tiles below or to the left keeps the fresh
                     // board free of ready-made lines of three.
                     if (y > 1 && GetTileType(x, y - 1) == GetTileType(x, y - 2))
-                        contray[0] = (GetTileType(x, y - 1));
+                        banned[0] = GetTileType(x, y - 1);
                     if (x > 1 && GetTileType(x - 1, y) == GetTileType(x - 2, y))
-                        contray[1] = (GetTileType(x - 1, y));
+                        banned[1] = GetTileType(x - 1, y);
 
                     do {
                         newType = Random.Range(0, types.Length);
-                    } while (newType == contray[0] || newType == contray[1]);
+                    } while (newType == banned[0] || newType == banned[1]);
                     boardActual[x, y].GetComponent<Tile>().type = newType; // Get the tile and set type
                 }
             }
@@ -164,31 +164,31 @@ public class BoardGenerator : MonoBehaviour {
 
         int newType;
         for (int x = 0; taller && x < boardWidth - 1; x++) {
-            int[] contray = new[] { -1, -1 };
+            int[] banned = new[] { -1, -1 };
             int y = boardHeight - 1;
             // No bounds check on y - 2, so this needs boardHeight of at least 3 after growth.
             if (GetTileType(x, y - 1) == GetTileType(x, y - 2))
-                contray[0] = (GetTileType(x, y - 1));
+                banned[0] = GetTileType(x, y - 1);
             if (x > 1 && GetTileType(x - 1, y) == GetTileType(x - 2, y))
-                contray[1] = (GetTileType(x - 1, y));
+                banned[1] = GetTileType(x - 1, y);
 
             do {
                 newType = Random.Range(0, types.Length);
-            } while (newType == contray[0] || newType == contray[1]);
+            } while (newType == banned[0] || newType == banned[1]);
             boardActual[x, boardHeight - 1].GetComponent<Tile>().type = newType; // Get the tile and set type
         }
         for (int y = 0; y < boardHeight; y++) {
-            int[] contray = new[] { -1, -1 };
+            int[] banned = new[] { -1, -1 };
             int x = boardWidth - 1;
             if (y > 1 && GetTileType(x, y - 1) == GetTileType(x, y - 2))
-                contray[0] = (GetTileType(x, y - 1));
+                banned[0] = GetTileType(x, y - 1);
             // Likewise assumes boardWidth of at least 3.
             if (GetTileType(x - 1, y) == GetTileType(x - 2, y))
-                contray[1] = (GetTileType(x - 1, y));
+                banned[1] = GetTileType(x - 1, y);
 
             do {
                 newType = Random.Range(0, types.Length);
-            } while (newType == contray[0] || newType == contray[1]);
+            } while (newType == banned[0] || newType == banned[1]);
             boardActual[boardWidth - 1, y].GetComponent<Tile>().type = newType; // Get the tile and set type
         }
 
