@@ -137,7 +137,7 @@ public class Tile : MonoBehaviour
                 {
                     // We make the potential swap in order to check the board
                     FirstMatches = Matches(PreviousSelected); // Rows list
-                    SecondMatches = PreviousSelected.Matches(gameObject.GetComponent<Tile>()); // Columns list
+                    SecondMatches = PreviousSelected.Matches(this); // Columns list
                     if (FirstMatches.Count != 0 || SecondMatches.Count != 0) {
                         // A swap is only allowed if it results in a match 
                         Swap(PreviousSelected); 
@@ -282,14 +282,13 @@ public class Tile : MonoBehaviour
     }
 
     /// <summary>
-    /// oldSpr carries the match colour as an HTML string, and null skips the tint. Black-money
+    /// matchColor carries the match colour as an HTML string, and null skips the tint. Black-money
     /// flips wait 2 s, or 0.75 s when fast, so the flip starts after the swap animation has
     /// finished.
     /// </summary>
-    IEnumerator RepAnim(Tile t, Sprite newSpr, string oldSpr, bool fast = false)
+    IEnumerator RepAnim(Tile t, Sprite newSpr, string matchColor, bool fast = false)
     {
-        bool black = false;
-        int type = t.type;
+        int oldType = t.type;
         // Waits until everything is modifided and displayed before starting the anim
         
         if (newSpr == BG.blackm)
@@ -322,26 +321,26 @@ public class Tile : MonoBehaviour
             // replace path in Delete.
             t.special += 1;
         }
-        Color oldCol;
+        Color tint;
         // The loop also stops if the sprite becomes null, so the animation never writes to a tile
         // whose sprite has been removed.
         while (elapsedTime < waitTime && t.GetComponent<SpriteRenderer>().sprite != null)
         {
-            // Lerp the Color from color white to grey (half way through the animation)
-            if (oldSpr != null && !changed && ColorUtility.TryParseHtmlString(oldSpr, out oldCol)) 
+            // Lerp the Color from white to the match colour
+            if (matchColor != null && !changed && ColorUtility.TryParseHtmlString(matchColor, out tint)) 
             {
                 // The tint runs four times faster than elapsed time, so it reaches full colour
                 // after 0.25 s of the 2 s flip.
-                t.GetComponent<SpriteRenderer>().color = Color.Lerp(Color.white, oldCol, elapsedTime * 4);
+                t.GetComponent<SpriteRenderer>().color = Color.Lerp(Color.white, tint, elapsedTime * 4);
             }
             // Create a multiple rotation animation
             float yAxis = Mathf.Lerp( startRotation, endRotation, elapsedTime / waitTime );
             // We want to change the sprite half-way (when its not noticable)
-            if (yAxis > 135 && !changed && !black)
+            if (yAxis > 135 && !changed)
             {
                 // A tile whose type changed meanwhile (the board refilled or grown, a re-roll)
                 // already shows its new sprite.
-                if (t.type == type)
+                if (t.type == oldType)
                     t.GetComponent<SpriteRenderer>().sprite = newSpr;
                 t.GetComponent<SpriteRenderer>().color = Color.white;
                 changed = true;
@@ -383,8 +382,8 @@ public class Tile : MonoBehaviour
             yield return null;
         }     
         // Set the shake back to 0
-        t.transform.eulerAngles = new Vector3(0 , 0, (float) 0);
-        n.transform.eulerAngles = new Vector3(0 , 0, (float) 0);
+        t.transform.eulerAngles = new Vector3(0 , 0, 0);
+        n.transform.eulerAngles = new Vector3(0 , 0, 0);
 
         // Set the highlight back to white
         t.GetComponent<SpriteRenderer>().color = Color.white;
@@ -678,15 +677,15 @@ public class Tile : MonoBehaviour
     void ReplaceText(int matchType) 
     {
         // Keeps track of how many times a certain type of token is accessed
-        int indice = Mathf.Min(indices[matchType], dict[matchType].Length - 1);
-        // string X replaces
-        string X = "<link=" + BT.TextCoord[0] + "," + BT.TextCoord[1] + "><color=" + TextColors[BT.TextCoord[0]] + ">" + 
+        int index = Mathf.Min(indices[matchType], dict[matchType].Length - 1);
+        // The line to replace
+        string oldLine = "<link=" + BT.TextCoord[0] + "," + BT.TextCoord[1] + "><color=" + TextColors[BT.TextCoord[0]] + ">" + 
         dict[BT.TextCoord[0]][BT.TextCoord[1]] + "</color></link>";
         // The replacement text
-        string Y = "<mark=#FFFF904F><link=" + matchType + "," + indice + "><color=" + TextColors[matchType] + ">" + 
-        dict[matchType][indice] + "</color></link></mark>";
+        string newLine = "<mark=#FFFF904F><link=" + matchType + "," + index + "><color=" + TextColors[matchType] + ">" + 
+        dict[matchType][index] + "</color></link></mark>";
         // Do text replacement
-        BT.btext.text = BT.btext.text.Replace(X, Y);
+        BT.btext.text = BT.btext.text.Replace(oldLine, newLine);
         // Reset variable to not accessed text cell
         BT.SetBlank();
     }
@@ -702,11 +701,11 @@ public class Tile : MonoBehaviour
         }
         else 
         {
-            int indice = Mathf.Min(indices[matchType], dict[matchType].Length - 1);
+            int index = Mathf.Min(indices[matchType], dict[matchType].Length - 1);
             // Each line is tagged with link "type,index" so the scroll code can find its bill and
             // line again later.
-            BT.btext.text += "\n<link=" + matchType + "," + indice + "><color=" + TextColors[matchType] + ">" + 
-            dict[matchType][indice] + "</color></link>";
+            BT.btext.text += "\n<link=" + matchType + "," + index + "><color=" + TextColors[matchType] + ">" + 
+            dict[matchType][index] + "</color></link>";
             StartCoroutine(KeepScrolling(true, matchType, false));
         }
         StartCoroutine(PB.UpdateText());
@@ -736,14 +735,13 @@ public class Tile : MonoBehaviour
         coord = new int[2]; // Represents a 2D vector
         // -2 marks a tile whose type has not been assigned; -1 is kept for black money.
         type = -2; // The type is a token that we want to represent the actual sprite chosen 
-        Dictionary<int, string[]> tdict = new Dictionary<int, string[]>();
-        tdict.Add(0, Tile.NRABill);
-        tdict.Add(1, Tile.CivilRightsBill);
-        tdict.Add(2, Tile.BigPharmaBill);
-        tdict.Add(3, Tile.TechBill);
-        tdict.Add(4, Tile.EcoBill);
-        tdict.Add(5, Tile.OilBill);
-        dict = tdict;
+        dict = new Dictionary<int, string[]>();
+        dict.Add(0, NRABill);
+        dict.Add(1, CivilRightsBill);
+        dict.Add(2, BigPharmaBill);
+        dict.Add(3, TechBill);
+        dict.Add(4, EcoBill);
+        dict.Add(5, OilBill);
     }
 
 }
