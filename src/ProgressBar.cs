@@ -50,11 +50,11 @@ public class ProgressBar : MonoBehaviour
         float rescale = Mathf.Max(1, b+g);
         // Ratio between -1 and 1; with g 6 and b 2 it is 0.5, which Asin turns into 30 degrees,
         // times 8/15 gives 16 degrees.
-        float endAngle = (g - b*1f)/rescale;
+        float balance = (g - b)/rescale;
         float tempAngle = this.angle;
         // Eases the bar from its current angle to the target over 2 seconds.
         while (elapsedTime < waitTime) {
-            this.angle = Mathf.Lerp(tempAngle, Mathf.Asin(endAngle)*Mathf.Rad2Deg*rescale/15, (elapsedTime / waitTime));
+            this.angle = Mathf.Lerp(tempAngle, Mathf.Asin(balance)*Mathf.Rad2Deg*rescale/15, (elapsedTime / waitTime));
             this.transform.eulerAngles = new Vector3(0f, 0f, this.angle);
             elapsedTime += Time.deltaTime; 
             yield return null; 
