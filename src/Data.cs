@@ -4,8 +4,6 @@ using UnityEngine.EventSystems;
 using TMPro;
 
 public class Data : MonoBehaviour {
-        public Data () {
-        }
         /// <summary>
         /// -1 means the last term was not won; otherwise it holds that term's score.
         /// </summary>
