@@ -150,7 +150,7 @@ public class BoardGenerator : MonoBehaviour {
         Debug.Log("ExpandBoard");
         bool valid = false;
         bool taller = boardHeight < boardActual.GetLength(1);
-        if (boardHeight < boardActual.GetLength(1)) {
+        if (taller) {
             boardHeight++;
             valid = true;
         }
